@@ -65,7 +65,7 @@ public class SceneBTN : MonoBehaviour {
 				
 				print ("must be download");
 				if(!UI_Controller.DownloadQueue.ContainsKey(SceneName)){
-					UI_Controller.DownloadQueue.Add(transform.parent.name , 0);
+					UI_Controller.DownloadQueue.Add(SceneName , 0);
 					StartCoroutine(GameObject.Find("ScriptController").GetComponent<UI_Controller>().Downloader(UI_Controller.Base_URL+"AndroidAsset/" + SceneName, Application.persistentDataPath + "/SceneAsset/" + SceneName));
 					
 				}

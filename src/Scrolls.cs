@@ -25,6 +25,10 @@ public class Scrolls : MonoBehaviour
             Directory.CreateDirectory(Application.persistentDataPath + "/Scroll");
             Directory.CreateDirectory(Application.persistentDataPath + "/Scroll/Pic");
         }
+        if (!Directory.Exists(Application.persistentDataPath + "/Xml"))
+        {
+            Directory.CreateDirectory(Application.persistentDataPath + "/Xml");
+        }
 
         // Both start together. LoadData polls FinishState, so it waits for the download pass
         // whether or not it worked.
