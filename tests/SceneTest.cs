@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Net;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's scene, time and the scripts' statics are shared: one test at a time.
@@ -20,7 +22,7 @@ public abstract class SceneTest
     protected static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR42mP4z8AARwzIHABvqgf5aN2vpwAAAABJRU5ErkJggg==");
     protected static readonly byte[] Jpeg = Convert.FromBase64String("/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDABALDA4MChAODQ4SERATGCgaGBYWGDEjJR0oOjM9PDkzODdASFxOQERXRTc4UG1RV19iZ2hnPk1xeXBkeFxlZ2P/wAALCAACAAMBAREA/8QAFAABAAAAAAAAAAAAAAAAAAAABP/EABsQAAICAwEAAAAAAAAAAAAAAAECERIAISJB/9oACAEBAAA/ADzdnLdG7CTv05//2Q==");
     /// <summary>Large enough that a download is still running a few frames after it starts.</summary>
-    protected static readonly byte[] Large = new byte[64 << 20];
+    protected static readonly byte[] Large = new byte[16 << 20];
 
     static SceneTest()
     {
@@ -62,6 +64,30 @@ public abstract class SceneTest
         }
         Assert.True(done());
     }
+
+    /// <summary>Runs frames for two seconds of real time: long enough for a download that was not
+    /// stopped to end.</summary>
+    protected static void Wait()
+    {
+        for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; Thread.Sleep(1))
+            Host.Frame();
+    }
+
+    /// <summary>Runs a script's coroutine to its end.</summary>
+    protected static void RunToEnd(MonoBehaviour owner, IEnumerator routine)
+    {
+        bool[] finished = { false };
+        owner.StartCoroutine(Await(owner, routine, finished));
+        FramesUntil(() => finished[0]);
+    }
+
+    static IEnumerator Await(MonoBehaviour owner, IEnumerator routine, bool[] finished)
+    {
+        yield return owner.StartCoroutine(routine);
+        finished[0] = true;
+    }
+
+    protected static void Click(GameObject button) => button.GetComponent<Button>().onClick.Invoke();
 
     /// <summary>Puts a file on the content server, as http://PATH.</summary>
     protected static void Serve(string path, byte[] content)
