@@ -1,6 +1,7 @@
 // The start: plays Unity's part for the launcher scene. It makes the launcher object with
 // SceneLuncher and the Text it writes to, runs frames until the application quits or the
-// requested level has loaded, and prints what the Text shows and which level loaded.
+// requested level has loaded (at most 500 frames, ten simulated seconds), and prints what the
+// Text shows and which level loaded.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

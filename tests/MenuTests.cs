@@ -170,12 +170,17 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void SceneDownloadCancelsAndOfflineShowsTheNotice()
+    public void SceneDownloadCancelsFailsAndOfflineShowsTheNotice()
     {
         GameObject button = ListItem(typeof(SceneBTN));
         button.GetComponent<SceneBTN>().SceneName = "large";
         Serve("content.example/VI/AndroidAsset/large", Large);
         CancelShowsAndStops(button, button.transform.parent.GetChild(2), Data + "/SceneAsset/large");
+
+        button.GetComponent<SceneBTN>().SceneName = "missing";
+        Click(button);
+        FramesUntil(() => UI_Controller.DownloadQueue.Count == 0);
+        Assert.False(File.Exists(Data + "/SceneAsset/missing"));
 
         Application.internetReachability = NetworkReachability.NotReachable;
         Click(button);

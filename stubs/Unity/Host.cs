@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Host
     {
         /// <summary>Simulated seconds a frame.</summary>
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
@@ -28,12 +28,15 @@ namespace UnityEngine
             operations.ForEach(op => op.Tick());
             operations.RemoveAll(op => op.isDone);
             List<MonoBehaviour> scripts = Scripts().ToList();
-            foreach (MonoBehaviour script in scripts.Where(s => Running(s) && started.Add(s)))
-                Run(() =>
-                {
-                    if (Call(script, "Start") is IEnumerator routine)
-                        script.StartCoroutine(routine);
-                });
+            foreach (MonoBehaviour script in scripts)
+            {
+                if (Running(script) && started.Add(script))
+                    Run(() =>
+                    {
+                        if (Call(script, "Start") is IEnumerator routine)
+                            script.StartCoroutine(routine);
+                    });
+            }
             foreach (MonoBehaviour script in scripts.Where(Running))
                 Run(() => Call(script, "Update"));
             foreach (Coroutine coroutine in coroutines.ToList())
@@ -90,17 +93,13 @@ namespace UnityEngine
             _ => true,
         };
 
+        /// <summary>Runs a coroutine on to its next yield; one that throws ends there.</summary>
         internal static void Step(Coroutine c)
         {
-            Run(() =>
-            {
-                c.done = true;
-                if (!c.routine.MoveNext())
-                    return;
-                c.done = false;
-                c.wait = c.routine.Current;
-                c.resumeAt = c.wait is WaitForSeconds w ? Time.time + w.seconds : 0;
-            });
+            c.done = true;
+            Run(() => c.done = !c.routine.MoveNext());
+            c.wait = c.routine.Current;
+            c.resumeAt = c.wait is WaitForSeconds w ? Time.time + w.seconds : 0;
         }
     }
 
