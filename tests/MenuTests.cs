@@ -51,10 +51,10 @@ public class MenuTests : SceneTest
     }
 
     /// <summary>item/{0: button, 1: image, 2: loading {0: ring, 1: cancel}}.</summary>
-    static GameObject ListItem(params Type[] button)
+    static GameObject ListItem(Type button)
     {
         GameObject item = Make("Item", Make("Scenes"));
-        GameObject made = Make("Button", item, button.Append(typeof(Button)).ToArray());
+        GameObject made = Make("Button", item, button, typeof(Button));
         Make("Image", item, typeof(Image));
         GameObject loading = Make("Loading", item);
         Make("Ring", loading, typeof(LoadingRot), typeof(Image));

@@ -42,7 +42,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Host.quitRequested = true;
-            foreach (MonoBehaviour script in Host.Scripts().ToList())
+            foreach (MonoBehaviour script in Host.Live<MonoBehaviour>().ToList())
                 Host.Call(script, "OnApplicationQuit");
         }
     }

@@ -43,7 +43,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             Vector3 way = direction / direction.magnitude;
-            foreach (Collider collider in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled))
+            foreach (Collider collider in Host.Live<Collider>().Where(c => c.enabled))
             {
                 Vector3 toCentre = collider.transform.position - origin;
                 float along = Vector3.Dot(toCentre, way);

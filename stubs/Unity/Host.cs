@@ -27,7 +27,7 @@ namespace UnityEngine
             Time.frameCount++;
             operations.ForEach(op => op.Tick());
             operations.RemoveAll(op => op.isDone);
-            List<MonoBehaviour> scripts = Scripts().ToList();
+            List<MonoBehaviour> scripts = Live<MonoBehaviour>().ToList();
             foreach (MonoBehaviour script in scripts)
             {
                 if (Running(script) && started.Add(script))
@@ -64,8 +64,8 @@ namespace UnityEngine
             Screen.orientation = ScreenOrientation.Portrait;
         }
 
-        internal static IEnumerable<MonoBehaviour> Scripts() =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>());
+        /// <summary>The components of type T on active objects.</summary>
+        internal static IEnumerable<T> Live<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
 
         static bool Running(MonoBehaviour script) => !script.destroyed && script.enabled && script.gameObject.activeInHierarchy;
 
