@@ -34,34 +34,39 @@ public class BillBoard : MonoBehaviour {
 	}
 	IEnumerator DownloadData(){
 		FinishState = false;
-		if (Application.internetReachability != NetworkReachability.NotReachable) {
-			WWW XmlURL = new WWW ("http://content.example/VI/Adv/BillBoard/BillBoard.xml");
+		try {
+			if (Application.internetReachability != NetworkReachability.NotReachable) {
+				WWW XmlURL = new WWW ("http://content.example/VI/Adv/BillBoard/BillBoard.xml");
 
-			yield return XmlURL;
-			if (XmlURL.isDone && string.IsNullOrEmpty (XmlURL.error)) {
-				Xmldoc = new XmlDocument ();
-				Xmldoc.LoadXml (XmlURL.text);
-				node = Xmldoc.FirstChild;
+				yield return XmlURL;
+				if (XmlURL.isDone && string.IsNullOrEmpty (XmlURL.error)) {
+					Xmldoc = new XmlDocument ();
+					Xmldoc.LoadXml (XmlURL.text);
+					node = Xmldoc.FirstChild;
 
-				for (int i = 0; i < node.ChildNodes.Count; i++) {
-					string linkPath = PathInside(Application.persistentDataPath + "/BillBoard/Link", node.ChildNodes[i].Attributes["UrlFileName"].Value.Trim());
-					if (linkPath != null && !File.Exists (Application.persistentDataPath + "/BillBoard/Link/" + node.ChildNodes[i].Attributes["UrlFileName"].Value)) {
-						yield return StartCoroutine(DownloadFile("http://content.example/VI/Adv/BillBoard/" + node.ChildNodes[i].Attributes["UrlFileName"].Value,linkPath));
+					for (int i = 0; i < node.ChildNodes.Count; i++) {
+						string linkPath = PathInside(Application.persistentDataPath + "/BillBoard/Link", node.ChildNodes[i].Attributes["UrlFileName"].Value.Trim());
+						if (linkPath != null && !File.Exists (Application.persistentDataPath + "/BillBoard/Link/" + node.ChildNodes[i].Attributes["UrlFileName"].Value.Trim())) {
+							yield return StartCoroutine(DownloadFile("http://content.example/VI/Adv/BillBoard/" + node.ChildNodes[i].Attributes["UrlFileName"].Value,linkPath));
+
+						}
+						string picPath = PathInside(Application.persistentDataPath + "/BillBoard/Pic", node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim());
+						if (picPath != null && !File.Exists (Application.persistentDataPath + "/BillBoard/Pic/" + node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim())) {
+							yield return StartCoroutine(DownloadFile("http://content.example/VI/Adv/BillBoard/" + node.ChildNodes[i].Attributes["ImageFileName"].Value,picPath));
+						}
 
 					}
-					string picPath = PathInside(Application.persistentDataPath + "/BillBoard/Pic", node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim());
-					if (picPath != null && !File.Exists (Application.persistentDataPath + "/BillBoard/Pic/" + node.ChildNodes[i].Attributes["ImageFileName"].Value)) {
-						yield return StartCoroutine(DownloadFile("http://content.example/VI/Adv/BillBoard/" + node.ChildNodes[i].Attributes["ImageFileName"].Value,picPath));
-					}
-
-				}
-				Xmldoc.Save (GlobalVar.XmlFilesAddress + "/BillBoard.xml");
+					Xmldoc.Save (GlobalVar.XmlFilesAddress + "/BillBoard.xml");
 			
 
-			}
+				}
 
-		} 
-		FinishState = true;
+			} 
+		}
+		finally {
+			// A reply that is not a valid list ends the pass too, so LoadData shows the saved copy.
+			FinishState = true;
+		}
 	}
 	IEnumerator LoadData(){
 		while (FinishState == false) {
@@ -79,12 +84,12 @@ public class BillBoard : MonoBehaviour {
 				URL = new string[node.ChildNodes.Count];
 				for (int i = 0; i < node.ChildNodes.Count; i++) {
 					
-					WWW href = new WWW ("file:///" + Application.persistentDataPath + "/BillBoard/Link/" + node.ChildNodes [i].Attributes ["UrlFileName"].Value);
+					WWW href = new WWW ("file:///" + Application.persistentDataPath + "/BillBoard/Link/" + node.ChildNodes [i].Attributes ["UrlFileName"].Value.Trim());
 					yield return href;
 					if (href.isDone && string.IsNullOrEmpty (href.error)) {
 						
 						URL [i] = href.text;
-						WWW Picture = new WWW ("file:///" + Application.persistentDataPath + "/BillBoard/Pic/" + node.ChildNodes [i].Attributes ["ImageFileName"].Value);
+						WWW Picture = new WWW ("file:///" + Application.persistentDataPath + "/BillBoard/Pic/" + node.ChildNodes [i].Attributes ["ImageFileName"].Value.Trim());
 						yield return Picture;
 						if (Picture.isDone && string.IsNullOrEmpty (Picture.error)) {
 							

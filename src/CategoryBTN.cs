@@ -62,7 +62,7 @@ public class CategoryBTN : MonoBehaviour {
 			
 		}
 		else{
-			if(Application.internetReachability != NetworkReachability.NotReachable){
+			if(Application.internetReachability != NetworkReachability.NotReachable && !UI_Controller.DownloadQueue.ContainsKey(ImageName)){
 				
 				UI_Controller.DownloadQueue.Add(ImageName , 0);
 				print ("file is not exists");

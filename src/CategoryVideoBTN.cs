@@ -60,7 +60,7 @@ public class CategoryVideoBTN : MonoBehaviour {
 
         }
 		else{
-			if(Application.internetReachability != NetworkReachability.NotReachable){
+			if(Application.internetReachability != NetworkReachability.NotReachable && !UI_Controller.DownloadQueue.ContainsKey(ImageName)){
 				
 				
 				UI_Controller.DownloadQueue.Add(ImageName , 0);

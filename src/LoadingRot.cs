@@ -9,7 +9,7 @@ public class LoadingRot : MonoBehaviour {
 		if (Show) {
 			transform.Rotate (0, 0, -1.0f);
 		} else {
-			transform.rotation = new Quaternion (0, 0, 0, 0);
+			transform.rotation = Quaternion.identity;
 		}
 	
 	}

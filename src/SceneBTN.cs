@@ -56,7 +56,11 @@ public class SceneBTN : MonoBehaviour {
 			UI_Controller.pos = pos;
 			UI_Controller.rot = rot;
 			UI_Controller.SceneName = this.SceneName;
-			StartCoroutine(LoadScene(SceneName));
+			// The level replaces this menu and its coroutines; the load runs on an object that stays,
+			// so the bundle is unloaded after.
+			GameObject sceneLoader = new GameObject("SceneLoader");
+			DontDestroyOnLoad(sceneLoader);
+			sceneLoader.AddComponent<GlobalVar>().StartCoroutine(LoadScene(SceneName));
 			
 		}
 		else{

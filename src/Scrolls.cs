@@ -44,43 +44,50 @@ public class Scrolls : MonoBehaviour
 
     IEnumerator DownloadData()
     {
-        // Set true when the pass ends, with or without network or a good reply.
+        // Set true when the pass ends, with or without network or a good reply, even when the reply
+        // is not a valid list.
         FinishState = false;
-        if(Application.internetReachability != NetworkReachability.NotReachable)
+        try
         {
-            WWW XmlURL = new WWW("http://tour-content.example/VI/Adv/Scroll/Scroll.xml");
-            yield return XmlURL;
-
-            if (XmlURL.isDone && string.IsNullOrEmpty(XmlURL.error))
+            if(Application.internetReachability != NetworkReachability.NotReachable)
             {
-                Xmldoc = new XmlDocument();
-                // With no resolver, external entities in the fetched XML are not loaded.
-                Xmldoc.XmlResolver = null;
-                Xmldoc.LoadXml(XmlURL.text);
-                // FirstChild must be the list element, and each child needs an ImageFileName
-                // attribute.
-                node = Xmldoc.FirstChild;
-                int j = 0;
+                WWW XmlURL = new WWW("http://tour-content.example/VI/Adv/Scroll/Scroll.xml");
+                yield return XmlURL;
 
-                while (j < node.ChildNodes.Count)
+                if (XmlURL.isDone && string.IsNullOrEmpty(XmlURL.error))
                 {
-                    string picFolder = Application.persistentDataPath + "/Scroll/Pic/";
-                    string storeAddress = picFolder + node.ChildNodes[j].Attributes["ImageFileName"].Value.Trim();
-                    // Files already saved are not fetched again. A name that resolves outside the
-                    // Pic folder is skipped.
-                    if (!File.Exists(picFolder + node.ChildNodes[j].Attributes["ImageFileName"].Value) && IsInsideFolder(picFolder, storeAddress))
+                    Xmldoc = new XmlDocument();
+                    // With no resolver, external entities in the fetched XML are not loaded.
+                    Xmldoc.XmlResolver = null;
+                    Xmldoc.LoadXml(XmlURL.text);
+                    // FirstChild must be the list element, and each child needs an ImageFileName
+                    // attribute.
+                    node = Xmldoc.FirstChild;
+                    int j = 0;
+
+                    while (j < node.ChildNodes.Count)
                     {
-                        // Pictures are downloaded one at a time.
-                        yield return StartCoroutine(DownloadFile("http://tour-content.example/VI/Adv/Scroll/" + node.ChildNodes[j].Attributes["ImageFileName"].Value, storeAddress));
+                        string picFolder = Application.persistentDataPath + "/Scroll/Pic/";
+                        string storeAddress = picFolder + node.ChildNodes[j].Attributes["ImageFileName"].Value.Trim();
+                        // Files already saved are not fetched again. A name that resolves outside the
+                        // Pic folder is skipped.
+                        if (!File.Exists(picFolder + node.ChildNodes[j].Attributes["ImageFileName"].Value.Trim()) && IsInsideFolder(picFolder, storeAddress))
+                        {
+                            // Pictures are downloaded one at a time.
+                            yield return StartCoroutine(DownloadFile("http://tour-content.example/VI/Adv/Scroll/" + node.ChildNodes[j].Attributes["ImageFileName"].Value, storeAddress));
+                        }
+                        j++;
                     }
-                    j++;
-                }
                 
-                // LoadData reads this saved copy, not the reply.
-                Xmldoc.Save(GlobalVar.XmlFilesAddress + "/Scroll.xml");
+                    // LoadData reads this saved copy, not the reply.
+                    Xmldoc.Save(GlobalVar.XmlFilesAddress + "/Scroll.xml");
+                }
             }
         }
-        FinishState = true;
+        finally
+        {
+            FinishState = true;
+        }
     }
 
     IEnumerator LoadData()
@@ -109,12 +116,12 @@ public class Scrolls : MonoBehaviour
                     string picFolder = Application.persistentDataPath + "/Scroll/Pic/";
                     // Skipped or failed entries keep a null picture, so indices still line up with
                     // the list.
-                    if (!IsInsideFolder(picFolder, picFolder + node.ChildNodes[i].Attributes["ImageFileName"].Value))
+                    if (!IsInsideFolder(picFolder, picFolder + node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim()))
                     {
                         continue;
                     }
 
-                    WWW Picture = new WWW(@"file:///" + picFolder + node.ChildNodes[i].Attributes["ImageFileName"].Value);
+                    WWW Picture = new WWW(@"file:///" + picFolder + node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim());
 
                     yield return Picture;
 

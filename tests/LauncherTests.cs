@@ -31,7 +31,7 @@ public class LauncherTests : SceneTest
         Text text = Launch("tour:" + mode + "::ENGLISH", "tour");
 
         Assert.Equal("tour", Application.loadedLevelName);
-        Assert.Equal("100%", text.text);
+        Assert.Equal("75%", text.text);
         Assert.Equal("", File.ReadAllText(Storage + "SceneLoader.txt").Trim());
         Assert.Equal("ENGLISH", UI_Controller.language);
         Assert.Equal(vr, UI_Controller.VR_AR_Mode);

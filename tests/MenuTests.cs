@@ -167,6 +167,8 @@ public class MenuTests : SceneTest
         Assert.Equal(("tour", scene.pos, scene.rot), (UI_Controller.SceneName, UI_Controller.pos, UI_Controller.rot));
         Frames(6);
         Assert.Equal("tour", Application.loadedLevelName);
+        // The level replaced the menu, and the bundle was unloaded after: it loads again.
+        Assert.NotNull(new WWW("file:///" + Data + "/SceneAsset/tour").assetBundle);
     }
 
     [Fact]
@@ -213,8 +215,8 @@ public class MenuTests : SceneTest
         Image bar = Make("Fill", Make("Bar", museum), typeof(Image)).GetComponent<Image>();
         bar.fillAmount = 0;
         File.WriteAllText(Data + "/SceneAsset/museum", "bundle");
-        RunToEnd(controller, ImageBTN.LoadScene(museum));
-        Assert.Equal("museum", Application.loadedLevelName);
+        controller.StartCoroutine(ImageBTN.LoadScene(museum));
+        FramesUntil(() => Application.loadedLevelName == "museum");
         Assert.True(bar.fillAmount > 0);
     }
 

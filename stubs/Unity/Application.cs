@@ -47,7 +47,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A level load, done over four frames.</summary>
+    /// <summary>A level load, done over four frames; the new level is in place at the start of the
+    /// fourth, before that frame's scripts run.</summary>
     public class AsyncOperation
     {
         internal string level;
@@ -57,8 +58,12 @@ namespace UnityEngine
         internal void Tick()
         {
             progress += 0.25f;
-            if (isDone)
-                Application.loadedLevelName = level;
+            if (!isDone)
+                return;
+            Application.loadedLevelName = level;
+            // The level replaces the scene: only objects kept by DontDestroyOnLoad stay.
+            foreach (GameObject root in Host.objects.Where(g => g.transform.parent == null && !g.kept).ToList())
+                Object.Destroy(root);
         }
     }
 

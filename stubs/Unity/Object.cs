@@ -60,12 +60,16 @@ namespace UnityEngine
             }
             gameObject.transform.SetParent(null);
         }
+
+        /// <summary>Keeps a root object and its children when a level loads.</summary>
+        public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
+        internal bool kept;
         public string tag = "Untagged";
         public Transform transform { get; internal set; }
 

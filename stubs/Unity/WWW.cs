@@ -87,8 +87,10 @@ namespace UnityEngine
                 if (error != null)
                     return null;
                 AssetBundle bundle = new AssetBundle { name = Path.GetFileName(url) };
-                AssetBundle.loaded.Add(bundle.name);
-                return bundle;
+                if (AssetBundle.loaded.Add(bundle.name))
+                    return bundle;
+                Debug.Log("The bundle '" + bundle.name + "' can't be loaded: a bundle of that name is loaded already");
+                return null;
             }
         }
 
