@@ -46,12 +46,12 @@ public class BillBoard : MonoBehaviour {
 
 					for (int i = 0; i < node.ChildNodes.Count; i++) {
 						string linkPath = PathInside(Application.persistentDataPath + "/BillBoard/Link", node.ChildNodes[i].Attributes["UrlFileName"].Value.Trim());
-						if (linkPath != null && !File.Exists (Application.persistentDataPath + "/BillBoard/Link/" + node.ChildNodes[i].Attributes["UrlFileName"].Value.Trim())) {
+						if (linkPath != null && !File.Exists (linkPath)) {
 							yield return StartCoroutine(DownloadFile("http://content.example/VI/Adv/BillBoard/" + node.ChildNodes[i].Attributes["UrlFileName"].Value,linkPath));
 
 						}
 						string picPath = PathInside(Application.persistentDataPath + "/BillBoard/Pic", node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim());
-						if (picPath != null && !File.Exists (Application.persistentDataPath + "/BillBoard/Pic/" + node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim())) {
+						if (picPath != null && !File.Exists (picPath)) {
 							yield return StartCoroutine(DownloadFile("http://content.example/VI/Adv/BillBoard/" + node.ChildNodes[i].Attributes["ImageFileName"].Value,picPath));
 						}
 

@@ -71,7 +71,7 @@ public class Scrolls : MonoBehaviour
                         string storeAddress = picFolder + node.ChildNodes[j].Attributes["ImageFileName"].Value.Trim();
                         // Files already saved are not fetched again. A name that resolves outside the
                         // Pic folder is skipped.
-                        if (!File.Exists(picFolder + node.ChildNodes[j].Attributes["ImageFileName"].Value.Trim()) && IsInsideFolder(picFolder, storeAddress))
+                        if (!File.Exists(storeAddress) && IsInsideFolder(picFolder, storeAddress))
                         {
                             // Pictures are downloaded one at a time.
                             yield return StartCoroutine(DownloadFile("http://tour-content.example/VI/Adv/Scroll/" + node.ChildNodes[j].Attributes["ImageFileName"].Value, storeAddress));
