@@ -11,27 +11,27 @@ public class BillAttribe : MonoBehaviour {
 	private Transform Player;
 
 	void Start(){
-		mat = base.transform.GetChild (1).GetComponent<MeshRenderer> ().material;
+		mat = transform.GetChild (1).GetComponent<MeshRenderer> ().material;
 		Player = GameObject.Find ("AllPrefabs/Player").transform;
 	}
 
 	void Update(){
 		// Animates only within 5 units of the player; otherwise texture and colour keep their last
 		// values.
-		if (Vector3.Distance (base.transform.position, Player.position) < 5) {
+		if (Vector3.Distance (transform.position, Player.position) < 5) {
 			mat.mainTexture = TapHere [(int)Mathf.PingPong (Time.time * Speed, 2)];
 			// Blue pulses 0 to 1 and back, 2.5 cycles a second, so the colour swings between
 			// yellow and white.
-			base.transform.GetChild (0).GetComponent<MeshRenderer> ().materials[2].color = new Color (1,1,(Mathf.PingPong(Time.time*5,1)),1);
+			transform.GetChild (0).GetComponent<MeshRenderer> ().materials[2].color = new Color (1,1,(Mathf.PingPong(Time.time*5,1)),1);
 		}
 	}
 
 	public void GetInfo(){
 		// An index past the parent's URL list leaves link and picture unchanged; the picture goes
 		// on child 0's third material.
-		if (index < base.transform.parent.GetComponent<BillBoard> ().URL.Length) {
-			link = base.transform.parent.GetComponent<BillBoard> ().URL [index];
-			base.transform.GetChild (0).GetComponent<MeshRenderer> ().materials [2].mainTexture = base.transform.parent.GetComponent<BillBoard> ().Pic [index];
+		if (index < transform.parent.GetComponent<BillBoard> ().URL.Length) {
+			link = transform.parent.GetComponent<BillBoard> ().URL [index];
+			transform.GetChild (0).GetComponent<MeshRenderer> ().materials [2].mainTexture = transform.parent.GetComponent<BillBoard> ().Pic [index];
 
 		}
 	}

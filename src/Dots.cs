@@ -20,7 +20,7 @@ public class Dots : MonoBehaviour
     public IEnumerator Dotss()
     {
         int Counter = 0;
-        while (transform.transform.gameObject.activeInHierarchy)
+        while (gameObject.activeInHierarchy)
         {
             // Counter wraps after 5, so the label shows 1 to 5 dots, one more every half second.
             if (Counter > 4)
@@ -34,7 +34,7 @@ public class Dots : MonoBehaviour
                 Dot += ".";
             }
             // The dots are added before patching so the whole string is shaped together.
-            transform.transform.GetComponent<Text>().text = PersianCharacterPatcher.Patch("در حال جستجوی تصوير هدف" + Dot);
+            GetComponent<Text>().text = PersianCharacterPatcher.Patch("در حال جستجوی تصوير هدف" + Dot);
             yield return new WaitForSeconds(0.5f);
         }
     }
