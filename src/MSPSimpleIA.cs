@@ -46,7 +46,7 @@ public class MSPSimpleIA : MonoBehaviour {
 			RaycastHit hit;
 			// The ray starts at the head but points along the body-to-player direction, so the
 			// player is in aim only if the player's collider is the first thing hit.
-			bool drawray=Physics.Raycast (IAHead.position, Player.position - transform.position,out hit, IADistanceDetection);
+			Physics.Raycast (IAHead.position, Player.position - transform.position,out hit, IADistanceDetection);
 			Debug.DrawLine (IAHead.position, hit.point, Color.red);
 
 			if(hit.collider == Player.GetComponent<Collider>()){

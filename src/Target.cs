@@ -6,8 +6,7 @@ public class Target : MonoBehaviour {
 
 	void Update(){
 
-		float Distance;
-		Distance = Vector3.Distance(this.transform.position,TargetSocle.target.transform.position);
+		float Distance = Vector3.Distance(this.transform.position,TargetSocle.target.transform.position);
 		// Within 10 units it stands up until a sixth hit knocks it flat; moving 10 or more away
 		// lays it flat and resets the count.
 		if (Distance < 10 && hit <= 5)

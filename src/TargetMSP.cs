@@ -7,8 +7,7 @@ public class TargetMSP : MonoBehaviour {
 	// Update is called once per frame
 	void Update() {
 
-		float Distance;
-		Distance = Vector3.Distance(this.transform.position,TargetSocle.target.transform.position);
+		float Distance = Vector3.Distance(this.transform.position,TargetSocle.target.transform.position);
 		// Stands up within 10 units for up to five hits, falls on the sixth, and resets the count
 		// once the player is 10 or more units away.
 		if (Distance < 10 && hit <= 5)
