@@ -10,14 +10,14 @@ public class Dots : MonoBehaviour
 
     private void Start()
     {
-        StartCoroutine(Dotss());
+        StartCoroutine(ShowDots());
     }
 
     void Update()
     {
     }
 
-    public IEnumerator Dotss()
+    public IEnumerator ShowDots()
     {
         int Counter = 0;
         while (gameObject.activeInHierarchy)

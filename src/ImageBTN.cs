@@ -53,17 +53,17 @@ public class ImageBTN : MonoBehaviour {
 	public void DisposeDownload(){
 		UI_Controller.DownloadQueue.Remove(transform.parent.name);
 	}
-	public static IEnumerator LoadScene(GameObject c){
-		WWW SceneLoader = new WWW("file:///" + Application.persistentDataPath + "/SceneAsset/" + c.name);
+	public static IEnumerator LoadScene(GameObject sceneItem){
+		WWW SceneLoader = new WWW("file:///" + Application.persistentDataPath + "/SceneAsset/" + sceneItem.name);
 		yield return SceneLoader;
 		if(SceneLoader.isDone && string.IsNullOrEmpty(SceneLoader.error)){
 			print ("wtf");
 			AssetBundle sceneBundle = SceneLoader.assetBundle;
-			AsyncOperation operation = Application.LoadLevelAsync(c.name);
+			AsyncOperation operation = Application.LoadLevelAsync(sceneItem.name);
 			while(!operation.isDone){
 				yield return operation.isDone;
 				Debug.Log("loading progress: " + operation.progress);
-				c.transform.GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = operation.progress +0.1f;
+				sceneItem.transform.GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = operation.progress +0.1f;
 			}
 			sceneBundle.Unload(false);
 			

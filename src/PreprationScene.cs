@@ -99,12 +99,12 @@ public class PreprationScene : MonoBehaviour
 
         // Alpha drops by 0.01 every 0.01 s. From alpha 1 that is 100 steps, so at least one
         // second.
-        float i2 = FadePanel.GetComponent<Image>().color.a;
-        while (i2 > 0)
+        float alpha = FadePanel.GetComponent<Image>().color.a;
+        while (alpha > 0)
         {
-            FadePanel.GetComponent<Image>().color = new Color(0, 0, 0, i2);
+            FadePanel.GetComponent<Image>().color = new Color(0, 0, 0, alpha);
             yield return new WaitForSeconds(.01f);
-            i2 -= .01f;
+            alpha -= .01f;
         }
 
         // Movement and the analogue stick are turned on only after the fade ends.

@@ -84,13 +84,13 @@ public class SceneBTN : MonoBehaviour {
     public void DisposeDownload() {
         UI_Controller.DownloadQueue.Remove(SceneName);
     }
-    public static IEnumerator LoadScene(string c) {
-        WWW SceneLoader = new WWW("file:///" + Application.persistentDataPath + "/SceneAsset/" + c);
+    public static IEnumerator LoadScene(string sceneName) {
+        WWW SceneLoader = new WWW("file:///" + Application.persistentDataPath + "/SceneAsset/" + sceneName);
         yield return SceneLoader;
         if (SceneLoader.isDone && string.IsNullOrEmpty(SceneLoader.error)) {
             print("wtf");
             AssetBundle sceneBundle = SceneLoader.assetBundle;
-            AsyncOperation operation = Application.LoadLevelAsync(c);
+            AsyncOperation operation = Application.LoadLevelAsync(sceneName);
             while (!operation.isDone) {
                 yield return operation.isDone;
                 Debug.Log("loading progress: " + operation.progress);
