@@ -114,14 +114,15 @@ public class Scrolls : MonoBehaviour
                 for (int i = 0; i < node.ChildNodes.Count; i++)
                 {
                     string picFolder = Application.persistentDataPath + "/Scroll/Pic/";
+                    string picPath = picFolder + node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim();
                     // Skipped or failed entries keep a null picture, so indices still line up with
                     // the list.
-                    if (!IsInsideFolder(picFolder, picFolder + node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim()))
+                    if (!IsInsideFolder(picFolder, picPath))
                     {
                         continue;
                     }
 
-                    WWW Picture = new WWW(@"file:///" + picFolder + node.ChildNodes[i].Attributes["ImageFileName"].Value.Trim());
+                    WWW Picture = new WWW(@"file:///" + picPath);
 
                     yield return Picture;
 
